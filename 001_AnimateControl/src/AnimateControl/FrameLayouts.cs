@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace AnimateControl
+{
+    public enum FrameLayouts
+    {
+        Horisontal,
+        Vertical,
+    }
+}
