@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
+using ActiveMenu;
 
 
 namespace ActiveMenuSwitcher

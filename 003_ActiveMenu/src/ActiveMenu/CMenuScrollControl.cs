@@ -42,6 +42,7 @@ namespace ActiveMenu
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
+			this.Size = new System.Drawing.Size(1, 1);	// a bitmap of the control's size needs one of at least 1x1
 
 			MasterImage = new System.Drawing.Bitmap( this.Width, this.Height );
 		}

@@ -60,10 +60,10 @@ namespace ActiveMenu
 		private string strINIFileName="";
 		public MenuDataClass(string strPath)
 		{			
-			string strPath1=Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string strPath1=Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			string strIniPath = Path.Combine(strPath1,@"ENV\INI");
 			strINIFileName=Path.Combine(strIniPath,strPath);
-			string strBmpPath = Path.Combine(strPath1,@"ENV\BMP");
+			string strBmpPath = Path.Combine(Path.Combine(strPath1,"ENV"),"BMP");
 			if(NativeWindowClass.IsVGA()){
 				strBmpPath=Path.Combine(strBmpPath,"VGA");
 			}else{
