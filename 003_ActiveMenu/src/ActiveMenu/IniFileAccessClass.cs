@@ -145,7 +145,7 @@ namespace ActiveMenu
                 retList.Add(dataKey);       // keyname 格納
 
                 string dataValue = buffer.Substring(dataKey.Length);    
-                dataValue.Trim();
+                dataValue = dataValue.Trim();
                 if (dataValue.StartsWith("="))
                 {
                     dataValue = dataValue.Substring(1);

@@ -60,7 +60,7 @@ namespace ActiveMenu
             int funcLeft = 0;
             for (int i = 0; i < funcButtons.Length; i++)
             {
-                CMenuButtonColtrol funcButton = new CMenuButtonColtrol();
+                CMenuButtonColtrol funcButton = new FuncButton();
                 funcButton.SetBkSkins(menuDataClass.GetFuncBtnBkImageArray("F" + (i + 1)));
                 funcButton.Left = funcLeft;
                 funcButton.Top = this.ClientSize.Height - funcButton.Height;
@@ -88,6 +88,29 @@ namespace ActiveMenu
             menuPanel.SetBkImage(menuDataClass.GetFormBkImage());
             menuPanel.SetScrollImage(menuDataClass.GetScrollImage());
             menuPanel.SetMenuData(menuDataClass);
+        }
+
+        // A tap on a function button leaves the focus in the menu, as on the handheld.
+        private class FuncButton : CMenuButtonColtrol
+        {
+            public FuncButton()
+            {
+                SetStyle(ControlStyles.Selectable, false);
+            }
+        }
+
+        // The handheld moves no focus with the arrow keys: the menu and the function keys take them.
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            switch (keyData)
+            {
+                case Keys.Up:
+                case Keys.Down:
+                case Keys.Left:
+                case Keys.Right:
+                    return false;
+            }
+            return base.ProcessDialogKey(keyData);
         }
 
         private void menuPanel_RaiseTitleChangeEvent(object sender, CMenuPanelControl.MenuPanelTitleEventArgs e)
