@@ -10,5 +10,5 @@ trap 'kill $xvfb 2>/dev/null' EXIT
 for i in $(seq 100); do [ -e "/tmp/.X11-unix/X${display#:}" ] && break; sleep 0.1; done
 DISPLAY=$display matchbox-window-manager -use_titlebar no >/dev/null 2>&1 &
 trap 'kill $! $xvfb 2>/dev/null' EXIT
-DISPLAY=$display MONO_IOMAP=all mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  build/ActiveMenu.Tests.dll -noshadow -noappdomain
+DISPLAY=$display MONO_IOMAP=all timeout 900 mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+  build/ActiveMenu.Tests.dll -noshadow -noappdomain "$@"
