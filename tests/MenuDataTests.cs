@@ -119,7 +119,7 @@ namespace ActiveMenu.Tests
             }
         }
 
-        public static void WriteAliases(string local, string system)
+        internal static void WriteAliases(string local, string system)
         {
             File.WriteAllText(Files[0], local, Encoding.Unicode);
             File.WriteAllText(Files[1], system, Encoding.Unicode);

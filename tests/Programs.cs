@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using Microsoft.Win32;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -45,21 +46,162 @@ namespace ActiveMenu.Tests
         }
     }
 
-    public class JobLoaderTests
+    // Sets a registry value of Mono's Registry.LocalMachine for a test and puts back what was there.
+    public class RegistryValue : IDisposable
     {
+        private string key, name;
+        private object saved;
+
+        public RegistryValue(string key, string name, object value)
+        {
+            this.key = key;
+            this.name = name;
+            using (RegistryKey regKey = Registry.LocalMachine.CreateSubKey(key))
+            {
+                saved = regKey.GetValue(name);
+                regKey.SetValue(name, value);
+            }
+        }
+
+        public void Dispose()
+        {
+            using (RegistryKey regKey = Registry.LocalMachine.CreateSubKey(key))
+            {
+                if (saved == null)
+                {
+                    regKey.DeleteValue(name, false);
+                }
+                else
+                {
+                    regKey.SetValue(name, saved);
+                }
+            }
+        }
+    }
+
+    public class JobLoaderTests : IDisposable
+    {
+        private static readonly string Marker = Path.Combine(MenuWindow.Dir, "job");
+        private AliasTests aliases = new AliasTests();
+
+        public JobLoaderTests()
+        {
+            Directory.CreateDirectory(MenuWindow.Dir);
+            File.Delete(Marker);
+        }
+
+        public void Dispose()
+        {
+            aliases.Dispose();
+        }
+
+        private static string Job(string argv, string exe = "/usr/bin/touch", string ver = "1.00")
+        {
+            return Device.WriteJob("ver=" + ver + "\r\nexe=" + exe + "\r\nargv=" + argv + "\r\n");
+        }
+
         [Fact]
         public void RunsTheJobFileAndDeletesIt()
         {
-            string marker = Path.Combine(Path.GetTempPath(), "JobLoaderTest_" + DateTime.Now.ToString("yyyyMMdd"));
-            File.Delete(marker);
-            string job = Device.WriteJob("ver=1.00\r\nexe=/usr/bin/touch\r\nargv=" + Path.GetTempPath() + "JobLoaderTest_$date$\r\n");
+            string job = Job(Marker);
 
             string output = Device.Run("JobLoader.exe", job);
 
             Assert.False(File.Exists(job));
-            Assert.Contains("MoLog I ActiveSecurity Execute JobLoader: Exec=/usr/bin/touch Args=" + marker, output);
-            Assert.True(File.Exists(marker));
-            File.Delete(marker);
+            Assert.True(File.Exists(Marker));
+            Assert.Equal("MoLog I ActiveSecurity Execute JobLoader: Exec=/usr/bin/touch Args=" + Marker + " 0(0x0)\n", output);
+        }
+
+        [Fact]
+        public void ExpandsAliases()
+        {
+            AliasTests.WriteAliases("ver=1.00\r\ntool=/usr/$bin$/touch\r\nbin=local\r\n", "ver=1.00\r\nbin=bin\r\nname=$id$_$date$\r\n");
+            using (new RegistryValue(@"SOFTWARE\DORDARIO\ActiveSecurity", "username", "alice"))
+            {
+                string output = Device.Run("JobLoader.exe", Job(MenuWindow.Dir + "/$name$_$unknown$", "$tool$"));
+
+                Assert.Contains("Exec=/usr/local/touch Args=" + MenuWindow.Dir + "/alice_" + DateTime.Now.ToString("yyyyMMdd") + "_ 0(0x0)", output);
+                Assert.Contains("MoLog E ActiveSecurity Execute JobLoader: Cannot execute", output);
+            }
+        }
+
+        [Fact]
+        public void StartsNothingWithoutAVersionOrAnArgument()
+        {
+            string job = Job(Marker, ver: "2.00");
+            Assert.Equal("", Device.Run("JobLoader.exe", job));
+            Assert.True(File.Exists(job));
+            Assert.False(File.Exists(Marker));
+            Assert.Equal("", Device.Run("JobLoader.exe"));
+        }
+
+        [Fact]
+        public void TheZeroKeyWritesTheDebugLogInstead()
+        {
+            const string debugDir = "/flashdisk/menudebug";
+            bool made = !Directory.Exists(debugDir);
+            Directory.CreateDirectory(debugDir);
+            string log = Path.Combine(debugDir, "debuglog.txt");
+            string before = File.Exists(log) ? File.ReadAllText(log, Encoding.Unicode) : "";
+            try
+            {
+                Assert.Equal("", Device.Run("JobLoader.exe", Job(Marker), "13,48"));
+                Assert.False(File.Exists(Marker));
+                Assert.EndsWith("\tJobLoader\t/usr/bin/touch\t" + Marker + Environment.NewLine, File.ReadAllText(log, Encoding.Unicode));
+            }
+            finally
+            {
+                File.WriteAllText(log, before, Encoding.Unicode);
+                if (made)
+                {
+                    Directory.Delete("/flashdisk", true);
+                }
+            }
+        }
+    }
+
+    public class ActiveMenuSwitcherTests
+    {
+        private const string LasSd = @"Comm\Security\LASSD\LAP";
+        private const string WindowsKey = "keybd_event 0x5B down\nkeybd_event 0x5B up\n";
+
+        [Fact]
+        public void PressesTheWindowsKeyWhereNoMenuRuns()
+        {
+            using (new RegistryValue(LasSd, "EnableActiveMenu", 2))
+            {
+                Assert.Equal(WindowsKey, Device.Run("ActiveMenuSwitcher.exe"));
+            }
+            using (new RegistryValue(LasSd, "EnableActiveMenu", 1))
+            {
+                using (new RegistryValue(@"SOFTWARE\DORDARIO\ActiveMenu", "DisableMenuKey", 0))
+                {
+                    Assert.Equal(WindowsKey, Device.Run("ActiveMenuSwitcher.exe", "show"));
+                }
+                using (new RegistryValue(@"SOFTWARE\DORDARIO\ActiveMenu", "DisableMenuKey", 1))
+                {
+                    Assert.Equal(WindowsKey, Device.Run("ActiveMenuSwitcher.exe"));
+                }
+            }
+        }
+
+        [Fact]
+        public void OpensTheMenuWindow()
+        {
+            using (new RegistryValue(LasSd, "EnableActiveMenu", 0))
+            {
+                Process switcher = Process.Start("mono", Path.Combine(Device.BuildDir, "ActiveMenuSwitcher.exe"));
+                try
+                {
+                    Process search = Process.Start("sh", "-c 'timeout 20 xdotool search --sync --onlyvisible --pid " + switcher.Id + " --name ^ActiveMenu$ >/dev/null'");
+                    search.WaitForExit();
+                    Assert.Equal(0, search.ExitCode);
+                }
+                finally
+                {
+                    switcher.Kill();
+                }
+            }
         }
     }
 }
