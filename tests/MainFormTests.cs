@@ -52,7 +52,7 @@ namespace ActiveMenu.Tests
         public static void XDoTool(string args)
         {
             Process.Start("xdotool", args).WaitForExit();
-            Pump(400);
+            Pump(600);
         }
 
         // Taps a button of the next message box, once it shows.
@@ -116,7 +116,7 @@ namespace ActiveMenu.Tests
         public void HandheldKey(uint vk)
         {
             NativeWindowClass.PostMessage(Screen.Controls.OfType<CMenuButtonColtrol>().Single(b => b.Focused).Handle, 0x0101, (int)vk, 0);
-            Pump(400);
+            Pump(600);
         }
 
         public void TapFuncButton(string name)
@@ -224,6 +224,11 @@ namespace ActiveMenu.Tests
         {
             using (MenuWindow menu = new MenuWindow(TestMenu))
             {
+                using (new RegistryValue(@"SOFTWARE\DORDARIO\ActiveMenu", "DisableKeyInput", 1))
+                {
+                    menu.Keys("1");
+                    Assert.False(MenuWindow.Ran("digit"));
+                }
                 menu.Keys("1");
                 Assert.True(MenuWindow.Ran("digit"));
 
