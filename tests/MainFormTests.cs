@@ -125,13 +125,18 @@ namespace ActiveMenu.Tests
             XDoTool(string.Format("mousemove {0} {1} click 1", button.Left + button.Width / 2, button.Top + button.Height / 2));
         }
 
-        public static bool Ran(string name)
+        public static bool Until(Func<bool> condition)
         {
-            for (int i = 0; i < 50 && !File.Exists(Path.Combine(Dir, name)); i++)
+            for (int i = 0; i < 50 && !condition(); i++)
             {
                 Pump(100);
             }
-            return File.Exists(Path.Combine(Dir, name));
+            return condition();
+        }
+
+        public static bool Ran(string name)
+        {
+            return Until(() => File.Exists(Path.Combine(Dir, name)));
         }
 
         public static string MenuXml(string ver, params string[] rows)
@@ -321,10 +326,10 @@ namespace ActiveMenu.Tests
 
                     MenuWindow.AnswerBox("OK");
                     menu.Keys("9");
-                    Assert.Equal(1, Resets(output));
+                    Assert.True(MenuWindow.Until(() => Resets(output) == 1));
 
                     menu.Keys("5 1");
-                    Assert.Equal(2, Resets(output));
+                    Assert.True(MenuWindow.Until(() => Resets(output) == 2));
                 }
             }
             finally
