@@ -18,7 +18,6 @@ namespace ActiveMenu
         private MenuDataClass menuDataClass;
         private CMenuTitlePanelControl titlePanel;
         private CMenuPanelControl menuPanel;
-        private CMenuButtonColtrol[] funcButtons = new CMenuButtonColtrol[4];
 
         private delegate int WndProcDelegate(IntPtr hwnd, uint msg, uint wParam, int lParam);
         private IntPtr oldWndProc;
@@ -58,22 +57,22 @@ namespace ActiveMenu
             this.Controls.Add(titlePanel);
 
             int funcLeft = 0;
-            for (int i = 0; i < funcButtons.Length; i++)
+            int funcTop = this.ClientSize.Height;
+            for (int i = 0; i < 4; i++)
             {
                 CMenuButtonColtrol funcButton = new FuncButton();
                 funcButton.SetBkSkins(menuDataClass.GetFuncBtnBkImageArray("F" + (i + 1)));
                 funcButton.Left = funcLeft;
-                funcButton.Top = this.ClientSize.Height - funcButton.Height;
+                funcButton.Top = funcTop = this.ClientSize.Height - funcButton.Height;
                 funcButton.BtnStatus |= 0x03;
                 funcButton.Name = "F" + (i + 1);
                 funcButton.Click += new EventHandler(funcButton_Click);
                 funcLeft = funcButton.Right;
-                funcButtons[i] = funcButton;
                 this.Controls.Add(funcButton);
             }
 
             menuPanel = new CMenuPanelControl();
-            menuPanel.SetBounds(0, titlePanel.Bottom, this.ClientSize.Width, funcButtons[0].Top - titlePanel.Bottom);
+            menuPanel.SetBounds(0, titlePanel.Bottom, this.ClientSize.Width, funcTop - titlePanel.Bottom);
             this.Controls.Add(menuPanel);
             this.ResumeLayout(false);
             this.Scale(this.AutoScaleFactor);
