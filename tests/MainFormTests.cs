@@ -349,13 +349,6 @@ namespace ActiveMenu.Tests
                 menu.Keys("5 2 3 4 5");
                 Assert.Equal("Sub", menu.Title.TitleText);
                 Assert.True(menu.Form.Visible);
-
-                FieldInfo counter = typeof(CMenuTitlePanelControl).GetField("nForceEndCounter", BindingFlags.NonPublic | BindingFlags.Instance);
-                MenuWindow.XDoTool("mousemove 235 10 click --repeat 9 1 mousemove 100 10 click 1");
-                Assert.Equal(0, counter.GetValue(menu.Title));
-                MenuWindow.XDoTool("mousemove 235 10 click --repeat 10 1");
-                Assert.Equal(10, counter.GetValue(menu.Title));
-                Assert.True(menu.Form.Visible);
             }
         }
 

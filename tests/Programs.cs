@@ -14,14 +14,26 @@ namespace ActiveMenu.Tests
     {
         public static readonly string BuildDir = Path.GetDirectoryName(typeof(Device).Assembly.Location);
 
-        public static string Run(string program, string args = "", string keysDown = "")
+        public static Process Start(string program, string args = "", string keysDown = "")
         {
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(BuildDir, program) + "\" " + args);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["DEVICE_KEYS_DOWN"] = keysDown;
-            using (Process process = Process.Start(info))
+            return Process.Start(info);
+        }
+
+        public static bool ShowsTheMenuWindow(Process program)
+        {
+            Process search = Process.Start("sh", "-c 'timeout 20 xdotool search --sync --onlyvisible --pid " + program.Id + " --name ^ActiveMenu$ >/dev/null'");
+            search.WaitForExit();
+            return search.ExitCode == 0;
+        }
+
+        public static string Run(string program, string args = "", string keysDown = "")
+        {
+            using (Process process = Start(program, args, keysDown))
             {
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
@@ -34,6 +46,32 @@ namespace ActiveMenu.Tests
             string path = Path.GetTempFileName();
             File.WriteAllText(path, text, Encoding.Unicode);
             return path;
+        }
+    }
+
+    public class ActiveMenuProgramTests
+    {
+        [Fact]
+        public void TenTapsAtTheTitlesRightEdgeEndTheProgram()
+        {
+            using (Process menu = Device.Start("ActiveMenu.exe"))
+            {
+                try
+                {
+                    Assert.True(Device.ShowsTheMenuWindow(menu));
+                    MenuWindow.XDoTool("mousemove 235 10 click --repeat 9 1 mousemove 100 10 click 1");
+                    Assert.False(menu.WaitForExit(3000));
+                    MenuWindow.XDoTool("mousemove 235 10 click --repeat 10 1");
+                    Assert.True(menu.WaitForExit(10000));
+                }
+                finally
+                {
+                    if (!menu.HasExited)
+                    {
+                        menu.Kill();
+                    }
+                }
+            }
         }
     }
 
@@ -193,9 +231,9 @@ namespace ActiveMenu.Tests
                 Process switcher = Process.Start("mono", Path.Combine(Device.BuildDir, "ActiveMenuSwitcher.exe"));
                 try
                 {
-                    Process search = Process.Start("sh", "-c 'timeout 20 xdotool search --sync --onlyvisible --pid " + switcher.Id + " --name ^ActiveMenu$ >/dev/null'");
-                    search.WaitForExit();
-                    Assert.Equal(0, search.ExitCode);
+                    Assert.True(Device.ShowsTheMenuWindow(switcher));
+                    MenuWindow.XDoTool("mousemove 235 10 click --repeat 10 1");
+                    Assert.False(switcher.WaitForExit(3000));
                 }
                 finally
                 {

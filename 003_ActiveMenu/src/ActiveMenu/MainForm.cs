@@ -11,6 +11,7 @@ namespace ActiveMenu
     /// </summary>
     public class MainForm : Form
     {
+        private const uint WM_CLOSE = 0x0010;
         private const uint WM_KEYUP = 0x0101;
         private const uint WM_MENU_SHOW = 0x0500;
         private const uint WM_MENU_SHOW_ARG = 0x0501;
@@ -211,6 +212,9 @@ namespace ActiveMenu
                 case WM_MENU_SHOW:
                 case WM_MENU_SHOW_ARG:
                     this.Activate();
+                    return 0;
+                case WM_CLOSE:
+                    this.Close();
                     return 0;
                 default:
                     return NativeWindowClass.CallWindowProc(oldWndProc, hwnd, msg, wParam, lParam);
