@@ -484,7 +484,7 @@ namespace CBaseWndCs
         //
         private static float MulDiv(int lParam1, int lParam2, int lParam3)
         {
-            return ((lParam1 * lParam2) / lParam3);
+            return (((float)lParam1 * lParam2) / lParam3);
         }
 
         private static ushort LOWORD(int liValue)
