@@ -65,7 +65,7 @@ namespace JobLoader
 			{
 				if( strLine.ToLower().Trim().StartsWith(strAlias.ToLower() + "=" ) )
 				{
-					return strLine.Substring(strAlias.Length + 1);
+					return strLine.TrimStart().Substring(strAlias.Length + 1);
 				}
 			}
 
