@@ -539,7 +539,7 @@ namespace CBaseWndCs
 			int lParam2,
 			int lParam3)
 		{
-			return ((lParam1 * lParam2) / lParam3);
+			return (((float)lParam1 * lParam2) / lParam3);
 		}
 
 		private static ushort LOWORD(int liValue)

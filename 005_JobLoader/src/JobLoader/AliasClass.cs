@@ -61,7 +61,7 @@ namespace JobLoader
             {
                 if (strLine.ToLower().Trim().StartsWith(strAlias.ToLower() + "="))
                 {
-                    strReturn = strLine.Substring(strAlias.Length + 1);
+                    strReturn = strLine.TrimStart().Substring(strAlias.Length + 1);
                     return strReturn;
                 }
             }

@@ -43,12 +43,12 @@ namespace JobLoader
 
                     if ( strLine.ToLower().Trim().StartsWith( "exe=") )
                     {
-                        ExePath = strLine.Substring(4);
+                        ExePath = strLine.TrimStart().Substring(4);
                     }
 
                     if ( strLine.ToLower().Trim().StartsWith( "argv=") )
                     {
-                        ArgPath = strLine.Substring(5);
+                        ArgPath = strLine.TrimStart().Substring(5);
                     }
                 }
             }
