@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -236,6 +237,8 @@ namespace ActiveMenu.Tests
                 }
                 menu.Keys("1");
                 Assert.True(MenuWindow.Ran("digit"));
+                menu.Keys("2");
+                Assert.True(MenuWindow.Ran("enter_" + DateTime.Now.ToString("yyyyMMdd")));
 
                 menu.Keys("6 7");
                 Assert.True(MenuWindow.Ran("plugin_yes"));
@@ -335,6 +338,41 @@ namespace ActiveMenu.Tests
             finally
             {
                 Console.SetOut(console);
+            }
+        }
+
+        private static Color Drawn(Control item)
+        {
+            using (Bitmap bitmap = new Bitmap(item.Width, item.Height))
+            {
+                item.DrawToBitmap(bitmap, new Rectangle(0, 0, item.Width, item.Height));
+                return bitmap.GetPixel(item.Width / 2, item.Height / 2);
+            }
+        }
+
+        [Fact]
+        public void AnItemResizedToNothingAndBackIsDrawnAgain()
+        {
+            using (MenuWindow menu = new MenuWindow(TestMenu))
+            {
+                CMenuButtonColtrol item = menu.Item(2);
+                Size size = item.Size;
+                Color skin = Drawn(item);
+                item.Width = 0;
+                item.Size = size;
+                item.BtnStatus = item.BtnStatus;
+                Assert.Equal(skin, Drawn(item));
+            }
+        }
+
+        [Fact]
+        public void AWindowThatDoesNotCloseIsLeftOpen()
+        {
+            using (MenuWindow menu = new MenuWindow())
+            {
+                menu.Form.Enabled = false;
+                menu.Form.Close();
+                Assert.False(menu.Form.IsDisposed);
             }
         }
 

@@ -148,13 +148,14 @@ namespace ActiveMenu.Tests
         public void ReadsSectionsAndKeys()
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, "[Main]\nName = Menu One\nCount=12\nBad=x1\n[Other] ;comment\nname=two\n");
+            File.WriteAllText(path, "[Main]\nName = Menu One\n  Long Key = a=b\nCount=12\nBad=x1\n[Other] ;comment\nname=two\n");
             IniFileAccessClass ini = new IniFileAccessClass();
             ini.Filename = path;
 
             Assert.True(ini.Read());
             Assert.Equal("Menu One", ini.GetString("main", "NAME"));
             Assert.Equal("two", ini.GetString("Other", "Name"));
+            Assert.Equal("a=b", ini.GetString("Main", "LongKey"));
             Assert.Equal("", ini.GetString("Main", "Missing"));
             Assert.Equal(12, ini.GetInt("Main", "Count", 5));
             Assert.Equal(5, ini.GetInt("Main", "Bad", 5));

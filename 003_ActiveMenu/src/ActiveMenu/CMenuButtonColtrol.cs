@@ -147,7 +147,7 @@ namespace ActiveMenu
 		{
 			this.bStopLayout = false;
 			this.CreateSkin();
-			this.Update();
+			this.Refresh();
 		}
 
 		//버튼 이미지와 아이콘을 만들고 여기에 글씨를 합성한다.
@@ -252,10 +252,12 @@ namespace ActiveMenu
 					int_text_format.FormatFlags = StringFormatFlags.NoWrap; // 개행문자 지원 안됨
 					int_text_format.Alignment = StringAlignment.Near; //글씨 출력 방향 (near = 왼쪽)
 					int_text_format.LineAlignment = StringAlignment.Center; // 중간
-					g.DrawString(Text, Font, new SolidBrush(this.ForeColor), rect, int_text_format);
+					using(SolidBrush brush = new SolidBrush(this.ForeColor))
+						g.DrawString(Text, Font, brush, rect, int_text_format);
 
 					int_text_format.Dispose();
 				}
+				g.Dispose();
 			}
 		}
 
@@ -265,7 +267,8 @@ namespace ActiveMenu
 			{
 				try
 				{
-					DoubleBuffImage.Dispose();
+					if(DoubleBuffImage != null)
+						DoubleBuffImage.Dispose();
 					DoubleBuffImage = null;
 					DoubleBuffImage = new Bitmap(this.Width, this.Height);
 				}
@@ -310,6 +313,7 @@ namespace ActiveMenu
 					else
 						nStatus &= (~4);
 
+					CreateSkin();
 					this.Refresh();
 					System.Threading.Thread.Sleep(25);
 				}
@@ -397,6 +401,8 @@ namespace ActiveMenu
 				{
 					components.Dispose();
 				}
+				if (DoubleBuffImage != null)
+					DoubleBuffImage.Dispose();
 			}
 			base.Dispose( disposing );
 		}

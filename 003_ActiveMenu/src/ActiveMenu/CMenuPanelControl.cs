@@ -284,6 +284,8 @@ namespace ActiveMenu
         public void SetBkImage(Image image)
         {
             bkImage = image;
+            if (texture != null)
+                texture.Dispose();
             texture = new TextureBrush(bkImage);
             menuScrollControl.SetBkImage(image);
             menuScreen.SetBkImage(image);
@@ -812,6 +814,10 @@ namespace ActiveMenu
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (texture != null))
+            {
+                texture.Dispose();
             }
             base.Dispose(disposing);
         }

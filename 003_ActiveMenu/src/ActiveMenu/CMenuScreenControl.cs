@@ -381,6 +381,7 @@ namespace ActiveMenu
 			}
 			
 			NativeWindowClass.SetWindowRgn(this.Handle, hRgn, NativeWindowClass.TRUE);
+			hRgn = IntPtr.Zero;	// the system owns the region now
 		}
 		
 		protected override void OnResize(EventArgs e)
@@ -416,6 +417,8 @@ namespace ActiveMenu
 
 		public void SetBkImage( Image image ){
 			bkImage = image;
+			if(texture != null)
+				texture.Dispose();
 			texture = new TextureBrush(bkImage);
 		}
 
@@ -545,11 +548,12 @@ namespace ActiveMenu
 				{
 					case "exec":
 					{
+						JobLoaderClass jobLoader = new JobLoaderClass();
 						OnRaiseScreenPanelBtnClickEvent(new
 						ScreenPanelBtnClickEventArgs(
 						strAction,
-						menuDataClass.GetBtnExePath(strMenuName, ctrlID.ToString()),
-						menuDataClass.GetBtnExeOption(strMenuName, ctrlID.ToString()),
+						jobLoader.ExchangeData(menuDataClass.GetBtnExePath(strMenuName, ctrlID.ToString())),
+						jobLoader.ExchangeData(menuDataClass.GetBtnExeOption(strMenuName, ctrlID.ToString())),
 						menuDataClass.GetBtnPlugin(strMenuName, ctrlID.ToString())));
 						break;
 					}
@@ -985,6 +989,8 @@ namespace ActiveMenu
 				{
 					components.Dispose();
 				}
+				if (texture != null)
+					texture.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -1069,7 +1075,8 @@ namespace ActiveMenu
 		private System.Windows.Forms.Timer timerScreenAnimate;
 		private void InitializeComponent()
 		{
-			this.timerScreenAnimate = new System.Windows.Forms.Timer();
+			this.components = new System.ComponentModel.Container();
+			this.timerScreenAnimate = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
 			// timerScreenAnimate

@@ -23,6 +23,12 @@ namespace ActiveMenu
 			{
 				if( components != null )
 					components.Dispose();
+				if( MasterImage != null )
+					MasterImage.Dispose();
+				if( bktexture != null )
+					bktexture.Dispose();
+				if( sctexture != null )
+					sctexture.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -38,11 +44,16 @@ namespace ActiveMenu
 		}
 		#endregion Component Designer generated code
 
+		// a bitmap of the control's size needs one of at least 1x1
+		protected override System.Drawing.Size DefaultSize
+		{
+			get { return new System.Drawing.Size(1, 1); }
+		}
+
 		public CMenuScrollControl()
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
-			this.Size = new System.Drawing.Size(1, 1);	// a bitmap of the control's size needs one of at least 1x1
 
 			MasterImage = new System.Drawing.Bitmap( this.Width, this.Height );
 		}
@@ -78,7 +89,8 @@ namespace ActiveMenu
 			}
 			else
 			{
-				g.FillRectangle( new System.Drawing.SolidBrush( System.Drawing.Color.BlueViolet ), this.ClientRectangle );
+				using( System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush( System.Drawing.Color.BlueViolet ) )
+					g.FillRectangle( brush, this.ClientRectangle );
 			}
 
 			float fSliderY;
@@ -95,10 +107,12 @@ namespace ActiveMenu
 			}
 			else
 			{
-				g.FillRectangle( new System.Drawing.SolidBrush( System.Drawing.Color.Teal ), areaSlider );
+				using( System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush( System.Drawing.Color.Teal ) )
+					g.FillRectangle( brush, areaSlider );
 			}
 
 
+			g.Dispose();
 			pe.Graphics.DrawImage( MasterImage, 0, 0 );
 		}
 

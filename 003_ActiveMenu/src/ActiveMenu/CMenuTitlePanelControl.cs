@@ -93,6 +93,8 @@ namespace ActiveMenu
         public void SetBkImage(Image a)
         {
             bkImage = a;
+            if (texture != null)
+                texture.Dispose();
             texture = new TextureBrush(bkImage);
         }
 
@@ -108,7 +110,8 @@ namespace ActiveMenu
             r.Y = this.ClientRectangle.Height - (int)(sizef.Height * 2) - (int)(sizef.Height / 8);
             r.Width = (int)sizef.Width;
             r.Height = (int)sizef.Height;
-            pe.Graphics.DrawString(strVer, this.VersionFont, new SolidBrush(this.TitleColor), r, sf);
+            using (SolidBrush brush = new SolidBrush(this.TitleColor))
+                pe.Graphics.DrawString(strVer, this.VersionFont, brush, r, sf);
             sf.Dispose();
         }
 
@@ -145,7 +148,8 @@ namespace ActiveMenu
                     r.Width = (int)sizef.Width;
                     r.Height = (int)sizef.Height;
 
-                    pe.Graphics.DrawString(strVer, this.VersionFont, new SolidBrush(this.TitleColor), r, sf);
+                    using (SolidBrush brush = new SolidBrush(this.TitleColor))
+                        pe.Graphics.DrawString(strVer, this.VersionFont, brush, r, sf);
                     sf.Dispose();
                 }
                 if (this.ShowVer != 3 && this.ShowVer != 2)
@@ -167,7 +171,8 @@ namespace ActiveMenu
                 sf.LineAlignment = StringAlignment.Center;
                 sf.Alignment = StringAlignment.Center;
                 Rectangle r = new Rectangle(0, 0, this.Width, this.Height);
-                pe.Graphics.DrawString(this.TitleText, this.TitleFont, new SolidBrush(this.TitleColor), r, sf);
+                using (SolidBrush brush = new SolidBrush(this.TitleColor))
+                    pe.Graphics.DrawString(this.TitleText, this.TitleFont, brush, r, sf);
                 sf.Dispose();
             }
 

@@ -109,7 +109,7 @@ namespace ActiveMenu
                                 }
                                 if (splitBuffer.Length == 2)
                                 {
-                                    this.hash.Add(currentSection + "#" + splitBuffer[0].ToLower(),splitBuffer[1]);
+                                    this.hash[currentSection + "#" + splitBuffer[0].ToLower()] = splitBuffer[1];
                                 }
                             }
                         }
@@ -144,7 +144,7 @@ namespace ActiveMenu
 
                 retList.Add(dataKey);       // keyname 格納
 
-                string dataValue = buffer.Substring(dataKey.Length);    
+                string dataValue = buffer.Substring(buffer.IndexOf('='));    
                 dataValue = dataValue.Trim();
                 if (dataValue.StartsWith("="))
                 {

@@ -23,6 +23,7 @@ namespace ActiveMenu
         private delegate int WndProcDelegate(IntPtr hwnd, uint msg, uint wParam, int lParam);
         private IntPtr oldWndProc;
         private WndProcDelegate wndProc;
+        private bool closing;
 
         public MainForm()
         {
@@ -214,7 +215,13 @@ namespace ActiveMenu
                     this.Activate();
                     return 0;
                 case WM_CLOSE:
-                    this.Close();
+                    // Close sends WM_CLOSE, which comes back here while the form does not close.
+                    if (!closing)
+                    {
+                        closing = true;
+                        this.Close();
+                        closing = false;
+                    }
                     return 0;
                 default:
                     return NativeWindowClass.CallWindowProc(oldWndProc, hwnd, msg, wParam, lParam);

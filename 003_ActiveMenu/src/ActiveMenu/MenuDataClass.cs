@@ -87,7 +87,7 @@ namespace ActiveMenu
 					style |= FontStyle.Underline;
 				if(this.dataSetMenu.Tables["Font"].Rows[i]["Style"].ToString().IndexOf('S')!=-1)
 					style |= FontStyle.Strikeout;				
-				arrayFontList.Add(new Font(this.dataSetMenu.Tables["Font"].Rows[i]["Name"].ToString(),Convert.ToInt32(this.dataSetMenu.Tables["Font"].Rows[i]["Size"])/10,style));
+				arrayFontList.Add(new Font(this.dataSetMenu.Tables["Font"].Rows[i]["Name"].ToString(),Convert.ToInt32(this.dataSetMenu.Tables["Font"].Rows[i]["Size"])/10f,style));
 			}
 			//Make Image List
 			for(int i=0;i<this.dataSetMenu.Tables["Image"].Rows.Count;i++){
@@ -101,6 +101,7 @@ namespace ActiveMenu
 						Rectangle thisDestRect=new Rectangle(0,0,thisBkIamge.Width,thisBkIamge.Height);
 						Graphics thisBkImageGfx = Graphics.FromImage(thisBkIamge);
 						thisBkImageGfx.DrawImage(imageLoad,thisDestRect,thisSrcRect,GraphicsUnit.Pixel);
+						thisBkImageGfx.Dispose();
 						thisImageArray.Add(thisBkIamge);
 					}
 					imageLoad.Dispose();
@@ -122,6 +123,7 @@ namespace ActiveMenu
 						Rectangle thisDestRect=new Rectangle(0,0,thisIconImage.Width,thisIconImage.Height);
 						Graphics thisIconImageGfx = Graphics.FromImage(thisIconImage);
 						thisIconImageGfx.DrawImage(iconLoad,thisDestRect,thisSrcRect,GraphicsUnit.Pixel);
+						thisIconImageGfx.Dispose();
 						thisIconArray.Add(thisIconImage);
 					}
 					iconLoad.Dispose();
@@ -142,6 +144,7 @@ namespace ActiveMenu
 						Rectangle thisDestRect=new Rectangle(0,0,thisIconImage.Width,thisIconImage.Height);
 						Graphics thisIconImageGfx = Graphics.FromImage(thisIconImage);
 						thisIconImageGfx.DrawImage(iconLoad,thisDestRect,thisSrcRect,GraphicsUnit.Pixel);
+						thisIconImageGfx.Dispose();
 						arrayBtnFolderIcon.Add(thisIconImage);
 					}
 					iconLoad.Dispose();
