@@ -229,7 +229,7 @@ namespace ActiveMenu
 
                 //////////////////////
                 // Back Wall 을 Close
-                string dirPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);//현재 실행 경로를 찾습니다.
+                string dirPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);//현재 실행 경로를 찾습니다.
 
                 string szName = String.Format("#NETCF_AGL_PARK_" + System.IO.Path.Combine(dirPath, "ActiveBackWall.exe"));
                 IntPtr hWnd = NativeWindowClass.FindWindowBaseWnd(szName);
