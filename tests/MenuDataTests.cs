@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using JobLoader;
 using Xunit;
@@ -166,6 +167,37 @@ namespace ActiveMenu.Tests
             ini.Filename = path;
             Assert.False(ini.Read());
             Assert.False(ini.Enable);
+        }
+    }
+
+    // HTCommonClass, which ActiveMenu compiles in: the answers and requests of its script jobs.
+    public class HTCommonTests
+    {
+        private static readonly Type Common = typeof(MainForm).Assembly.GetType("RalsaRa.HTCommonClass");
+        private object common = Activator.CreateInstance(Common);
+
+        private object Call(string method, params object[] args)
+        {
+            return Common.GetMethod(method).Invoke(common, args);
+        }
+
+        [Fact]
+        public void AnswersAreReadAndDeletedButTheZeroOnes()
+        {
+            string requests = (string)Call("GetRequestSMFolder"), answers = (string)Call("GetAnswerSMFolder");
+            string[] kept = { Path.Combine(requests, "555_00000000.req"), Path.Combine(answers, "555_00000000.ans") };
+            string answer = Path.Combine(answers, "555_1234.ans");
+            File.WriteAllLines(answer, new[] { "10;x", "-30;a;b" });
+            File.WriteAllText(Path.Combine(requests, "555_1234.req"), "");
+            Array.ForEach(kept, file => File.WriteAllText(file, ""));
+
+            Assert.Equal("a;b", Call("GetGPSResult", "555", "1234"));
+            new FileStream(answer, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+
+            Call("DeleteAllResult", "555");
+            Assert.False(File.Exists(answer) || File.Exists(Path.Combine(requests, "555_1234.req")));
+            Assert.True(kept.All(File.Exists));
+            Array.ForEach(kept, File.Delete);
         }
     }
 }

@@ -58,6 +58,9 @@ namespace RalsaRa
 		static extern int ImmSetOpenStatus(IntPtr hMMC, int fOpen);
 
 		[DllImport("coredll.dll")]
+		static extern bool ImmReleaseContext(IntPtr hWnd, IntPtr hIMC);
+
+		[DllImport("coredll.dll")]
         public static extern int RegFlushKey( UIntPtr hKey);
 
 
@@ -283,7 +286,8 @@ namespace RalsaRa
 			
 			ImmSetConversionStatus(hIime, IME_CMODE_ROMAN, IME_SMODE_NONE);
 
-			ImmSetOpenStatus(IntPtr.Zero, 0);
+			ImmSetOpenStatus(hIime, 0);
+			ImmReleaseContext(hWnd, hIime);
 		}
 
 		public bool IsWindowsMobile ()
@@ -432,7 +436,7 @@ namespace RalsaRa
 
 		public string GetTelNumberFromHeadder(string strHeadder)
 		{
-			if((strHeadder.IndexOf("<")>0))
+			if((strHeadder.IndexOf("<")>=0))
 			{
 				int nStart =strHeadder.IndexOf("<") + 1 ;
 				int nEnd = strHeadder.IndexOf(">");
@@ -2024,7 +2028,7 @@ namespace RalsaRa
 			{
 				try
 				{
-					string[] strParts = strDelValue.Split('_');
+					string[] strParts = Path.GetFileNameWithoutExtension(strDelValue).Split('_');
 					if( strParts[1] != "00000000")
 					{
 						System.IO.File.Delete(strDelValue);
@@ -2041,7 +2045,7 @@ namespace RalsaRa
 			{
 				try
 				{
-					string[] strParts = strDelValue.Split('_');
+					string[] strParts = Path.GetFileNameWithoutExtension(strDelValue).Split('_');
 					if( strParts[1] != "00000000")
 					{
 						System.IO.File.Delete(strDelValue);
@@ -2094,7 +2098,7 @@ namespace RalsaRa
 			//ANSファイルを開く
 			try
 			{
-				StreamReader sr = new StreamReader(strFilePath,System.Text.Encoding.Default);
+				using(StreamReader sr = new StreamReader(strFilePath,System.Text.Encoding.Default))
 				while(sr.Peek() >= 0){
 					strLine = sr.ReadLine().Trim();
 					//行が30で始まっていたら
@@ -2202,7 +2206,8 @@ namespace RalsaRa
 				
 				
 				//出力ファイルを開く
-				StreamWriter sw = new StreamWriter(strOutputHtm,false, System.Text.Encoding.Default);
+				using(StreamWriter sw = new StreamWriter(strOutputHtm,false, System.Text.Encoding.Default))
+				{
 				
 				//順繰りに出力していく
 				foreach(string strLine in strTemplateLines)
@@ -2216,6 +2221,8 @@ namespace RalsaRa
 							bool bMatchReq = false;
 							
 							int nIndex = ((string)strReqReqArray[nCount]).IndexOf(";");
+							if(nIndex < 0)
+								continue;
 							string	strReqFirst = ((string)strReqReqArray[nCount]).Substring(0, nIndex);
 							//最初の要素郡だけ
 							string	strReqParam =  ((string)strReqReqArray[nCount]).Substring(nIndex+1, ((string)strReqReqArray[nCount]).Length - nIndex-1);
@@ -2269,6 +2276,7 @@ namespace RalsaRa
 				
 				sw.Flush();
 				sw.Close();	
+				}
 				
 				strOutputPath = strOutputHtm;
 			}
@@ -2317,6 +2325,8 @@ namespace RalsaRa
 					{
 						nCount2 ++;
 						int nIndex = strPart.IndexOf(";");
+						if(nIndex < 0)
+							continue;
 						
 						string	strFirst = strPart.Substring(0, nIndex);
 						//最初の要素郡だけ
