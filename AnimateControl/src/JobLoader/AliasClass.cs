@@ -8,14 +8,14 @@ namespace JobLoader
 {
 	class AliasClass
 	{
-#region c‚›ė–Ú”z—ńÚ‚Ö‚Ļ
+#region Fields
 
 		public bool IsEnable = false;
 
         ArrayList arrayFileLine = new ArrayList();
 #endregion
 
-#region cRé–@—ĮŠ÷ZčVč•
+#region Constructor
 
 		public AliasClass(string strPath)
 		{
@@ -52,7 +52,7 @@ namespace JobLoader
 
 #endregion
 
-#region cž‚›ė±»•―Š÷ZčVč•
+#region Alias exchange
 
 		public string ExchangeAlias(string strAlias)
 		{
