@@ -13,8 +13,8 @@ namespace ActiveMenu
     {
         private const uint WM_CLOSE = 0x0010;
         private const uint WM_KEYUP = 0x0101;
-        private const uint WM_MENU_SHOW = 0x0500;
-        private const uint WM_MENU_SHOW_ARG = 0x0501;
+        public const uint WM_MENU_SHOW = 0x0500;
+        public const uint WM_MENU_SHOW_ARG = 0x0501;
 
         private MenuDataClass menuDataClass;
         private CMenuTitlePanelControl titlePanel;

@@ -65,7 +65,7 @@ namespace ActiveMenuSwitcher
                     string appDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
                     if (!IsMenuKeyEnable())
                     {
-                        string backWallName = string.Format("#NETCF_AGL_PARK_" + Path.Combine(appDir, "ActiveBackWall.exe"));
+                        string backWallName = "#NETCF_AGL_PARK_" + Path.Combine(appDir, "ActiveBackWall.exe");
                         IntPtr hBackWall = ActiveMenu.NativeWindowClass.FindWindowMessageWnd(backWallName);
                         if (hBackWall == IntPtr.Zero)
                         {
@@ -76,16 +76,16 @@ namespace ActiveMenuSwitcher
                     }
                     else
                     {
-                        string menuName = string.Format("#NETCF_AGL_PARK_" + Path.Combine(appDir, "ActiveMenu.exe"));
+                        string menuName = "#NETCF_AGL_PARK_" + Path.Combine(appDir, "ActiveMenu.exe");
                         IntPtr hMenu = ActiveMenu.NativeWindowClass.FindWindowMessageWnd(menuName);
                         if (hMenu != IntPtr.Zero)
                         {
                             if (args.Length > 0)
                             {
-                                ActiveMenu.NativeWindowClass.PostMessage(hMenu, 0x0501, 0, 0);
+                                ActiveMenu.NativeWindowClass.PostMessage(hMenu, MainForm.WM_MENU_SHOW_ARG, 0, 0);
                                 return;
                             }
-                            ActiveMenu.NativeWindowClass.PostMessage(hMenu, 0x0500, 0, 0);
+                            ActiveMenu.NativeWindowClass.PostMessage(hMenu, MainForm.WM_MENU_SHOW, 0, 0);
                             return;
                         }
                         keybd_event(VK_LWIN, 0, KEYEVENTF_KEYDOWN, 0);
