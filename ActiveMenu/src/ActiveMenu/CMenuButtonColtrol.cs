@@ -79,11 +79,10 @@ namespace ActiveMenu
 		// 아니면 원래의 WndProc 함수로 보낸다.
 		protected virtual int BtnWndProc(IntPtr hwnd, uint msg, uint wParam, int lParam)
 		{
-			uint keyStauts = wParam;
 			if(msg == WM_KEYUP && 
 				NativeWindowClass.IsKeyInputEnable())
 			{
-				switch(keyStauts)
+				switch(wParam)
 				{
 					case NativeWindowClass.VK_RETURN:
 					case NativeWindowClass.VK_LEFT:
@@ -220,7 +219,7 @@ namespace ActiveMenu
 				//미리보기 폴더가 있으면 그린다.
 				if(this.IsFolderButton && this.arrayBtnFolderIcon != null && this.arrayBtnFolderIcon.Count != 0)
 				{
-					nLeft = (((Image)arrayBtnBkImage[0]).Height - ((Image)arrayBtnFolderIcon[0] as Image).Height) / 2;
+					nLeft = (((Image)arrayBtnBkImage[0]).Height - ((Image)arrayBtnFolderIcon[0]).Height) / 2;
 					int nRt = this.ClientRectangle.Right - nLeft - ((Image)arrayBtnFolderIcon[0]).Width;
 					rect.Width = rect.Width - nLeft - (nLeft/2) - ((Image)arrayBtnFolderIcon[0]).Width;
 						

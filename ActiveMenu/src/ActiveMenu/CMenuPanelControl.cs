@@ -258,7 +258,7 @@ namespace ActiveMenu
 
             wndProc = new WndProcDelegate(WndProc);
             wndProcPtr = Marshal.GetFunctionPointerForDelegate(wndProc);
-            oldWndProc = NativeWindowClass.SetWindowLong(Handle, (int)NativeWindowClass.GWL_WNDPROC, wndProcPtr);
+            oldWndProc = NativeWindowClass.SetWindowLong(Handle, NativeWindowClass.GWL_WNDPROC, wndProcPtr);
 
             this.timerInitialize.Enabled = true;
         }
@@ -374,7 +374,7 @@ namespace ActiveMenu
                     {
                         string strPath = Path.GetDirectoryName(
                             System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-                        string sBaseWndName = string.Format(("#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe")));
+                        string sBaseWndName = "#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe");
                         IntPtr hBaseWnd = NativeWindowClass.FindWindowBaseWnd(sBaseWndName);
                         if (hBaseWnd != IntPtr.Zero)
                         {
@@ -408,7 +408,7 @@ namespace ActiveMenu
                         {
                             string strPath = Path.GetDirectoryName(
                                 System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-                            string sFrmWndName = string.Format(("#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveTaskManager.exe")));
+                            string sFrmWndName = "#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveTaskManager.exe");
                             IntPtr hFrmWnd = NativeWindowClass.FindWindowMessageWnd(sFrmWndName);
                             if (hFrmWnd != IntPtr.Zero)
                             {
@@ -438,7 +438,7 @@ namespace ActiveMenu
         {
             string strPath = Path.GetDirectoryName(
                 System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-            string sFrmWndName = string.Format(("#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe")));
+            string sFrmWndName = "#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe");
             IntPtr hFrmWnd = NativeWindowClass.FindWindowMessageWnd(sFrmWndName);
             if (hFrmWnd != IntPtr.Zero)
             {
@@ -451,7 +451,7 @@ namespace ActiveMenu
         {
             string strPath = Path.GetDirectoryName(
                 System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-            string sFrmWndName = string.Format(("#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe")));
+            string sFrmWndName = "#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe");
             IntPtr hFrmWnd = NativeWindowClass.FindWindowMessageWnd(sFrmWndName);
             if (hFrmWnd != IntPtr.Zero)
             {
@@ -463,7 +463,7 @@ namespace ActiveMenu
         {
             string strPath = Path.GetDirectoryName(
                 System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-            string sFrmWndName = string.Format(("#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe")));
+            string sFrmWndName = "#NETCF_AGL_PARK_" + Path.Combine(strPath, "ActiveBackWall.exe");
             IntPtr hFrmWnd = NativeWindowClass.FindWindowBaseWnd(sFrmWndName);
             if (hFrmWnd != IntPtr.Zero)
             {
@@ -486,7 +486,7 @@ namespace ActiveMenu
             if (lpClassString.ToString() != "OleMainThreadWndClass")
             {
                 lpTitleString.Remove(0, lpTitleString.Length);
-                int numCharacters = NativeWindowClass.GetWindowText(hwnd, lpTitleString, 1024);
+                NativeWindowClass.GetWindowText(hwnd, lpTitleString, 1024);
 
                 string title = lpTitleString.ToString();
 
@@ -520,8 +520,8 @@ namespace ActiveMenu
                 visible = NativeWindowClass.IsWindowVisible(hWindow);
                 lpTitleString.Remove(0, lpTitleString.Length);
                 lpClassString.Remove(0, lpClassString.Length);
-                int numCharacters = NativeWindowClass.GetWindowText(hWindow, lpTitleString, 1024);
-                int numClContacters = NativeWindowClass.GetClassName(hWindow, lpClassString, 1024);
+                NativeWindowClass.GetWindowText(hWindow, lpTitleString, 1024);
+                NativeWindowClass.GetClassName(hWindow, lpClassString, 1024);
                 const uint WM_CLOSE = 0x0010;
 
                 if (!withoutTask.IsWithoutWindow(lpTitleString.ToString(), lpClassString.ToString()))
@@ -617,8 +617,7 @@ namespace ActiveMenu
 
         public void ShowMenu()
         {
-            string strMenuName = "";
-            strMenuName = ((MenuStatusStruct)menuArray[menuArray.Count - 1]).Name;
+            string strMenuName = ((MenuStatusStruct)menuArray[menuArray.Count - 1]).Name;
             int nScrollPos = ((MenuStatusStruct)menuArray[menuArray.Count - 1]).ScrollsPos;
             int nFocusedBtnNum = ((MenuStatusStruct)menuArray[menuArray.Count - 1]).FocusedBtnNum;
 
@@ -670,22 +669,22 @@ namespace ActiveMenu
                 case 0x0101: //WM_KEYUP
                     switch (wParam)
                     {
-                        case 0x25: // VK_LEFT
-                        case 0x27: // VK_RIGHT
+                        case NativeWindowClass.VK_LEFT:
+                        case NativeWindowClass.VK_RIGHT:
                             NativeWindowClass.PostMessage(wndMainForm, msg, (int)wParam, lParam);
                             break;
-                        case 0x70: // VK_F1
-                        case 0x71: // VK_F2
-                        case 0x7C: // VK_F13
-                        case 0x7D: // VK_F14
+                        case NativeWindowClass.VK_F1:
+                        case NativeWindowClass.VK_F2:
+                        case NativeWindowClass.VK_F13:
+                        case NativeWindowClass.VK_F14:
                             NativeWindowClass.PostMessage(wndMainForm, msg, (int)wParam, lParam);
                             break;
                         default:
                             break;
                     }
                     return 0;
-                case 0x0119: //WM_SYSKEYUP
-                    NativeWindowClass.SendMessage(menuScreen.Handle, msg, (int)wParam, (int)lParam);
+                case NativeWindowClass.WM_GESTURE:
+                    NativeWindowClass.SendMessage(menuScreen.Handle, msg, (int)wParam, lParam);
                     return 0;
                 case 0x0115: //WM_VSCROLL
                     

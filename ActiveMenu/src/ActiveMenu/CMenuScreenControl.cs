@@ -4,7 +4,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.ComponentModel;
-using ActiveMenu;
 
 namespace ActiveMenu
 {
@@ -71,12 +70,12 @@ namespace ActiveMenu
 		}
 		protected virtual int WndProc(IntPtr hwnd, uint msg, uint wParam, int lParam)
 		{
-			switch ((uint)msg)
+			switch (msg)
 			{
 				case WM_KEYUP:
 					switch(wParam)
 					{
-						case (uint)NativeWindowClass.VirtualKeys.VK_RETURN:
+						case NativeWindowClass.VK_RETURN:
 						{
 							int ctrlID = 0;
 							foreach(CMenuButtonColtrol btn in btnArray)
@@ -92,10 +91,8 @@ namespace ActiveMenu
 										{
 											// exchange env varilable & realativ path
 											JobLoaderClass jobLoader = new JobLoaderClass();
-											string sExePath = "";
-											string sExeOption = "";
-											sExePath = jobLoader.ExchangeData(menuDataClass.GetBtnExePath(strMenuName, ctrlID.ToString()));
-											sExeOption = jobLoader.ExchangeData(menuDataClass.GetBtnExeOption(strMenuName, ctrlID.ToString()));
+											string sExePath = jobLoader.ExchangeData(menuDataClass.GetBtnExePath(strMenuName, ctrlID.ToString()));
+											string sExeOption = jobLoader.ExchangeData(menuDataClass.GetBtnExeOption(strMenuName, ctrlID.ToString()));
 											OnRaiseScreenPanelBtnClickEvent(new
 											ScreenPanelBtnClickEventArgs(
 											strAction,
@@ -127,23 +124,23 @@ namespace ActiveMenu
 							}
 							break;
 						}
-						case (uint)NativeWindowClass.VirtualKeys.VK_F1:
-						case (uint)NativeWindowClass.VirtualKeys.VK_F2:
-						case (uint)NativeWindowClass.VirtualKeys.VK_F13:
-						case (uint)NativeWindowClass.VirtualKeys.VK_F14:
+						case NativeWindowClass.VK_F1:
+						case NativeWindowClass.VK_F2:
+						case NativeWindowClass.VK_F13:
+						case NativeWindowClass.VK_F14:
 							NativeWindowClass.PostMessage(
 								this.Parent.Handle,
-								(uint)msg,
+								msg,
 								(int)wParam,
-								(int)lParam);
+								lParam);
 							return 0;
-						case (uint)NativeWindowClass.VirtualKeys.VK_LEFT:
-						case (uint)NativeWindowClass.VirtualKeys.VK_RIGHT:
+						case NativeWindowClass.VK_LEFT:
+						case NativeWindowClass.VK_RIGHT:
 							NativeWindowClass.PostMessage(
 								this.Parent.Handle,
-								(uint)msg,
+								msg,
 								(int)wParam,
-								(int)lParam);
+								lParam);
 							return 0;
 						default: break;
 					}
@@ -152,7 +149,7 @@ namespace ActiveMenu
 					return DecodeGesture(hwnd, msg, wParam, lParam);
 				default: break;
 			}
-			return NativeWindowClass.CallWindowProc(oldWndProc, hwnd, (uint)msg, wParam, lParam);
+			return NativeWindowClass.CallWindowProc(oldWndProc, hwnd, msg, wParam, lParam);
 		}
 
 		private int DecodeGesture(IntPtr hwnd, uint msg, uint wParam, int lParam)
@@ -165,12 +162,12 @@ namespace ActiveMenu
 			bool bProcessed = false;
 			if(bOK)
 			{
-				switch((uint)gi.dwID)
+				switch(gi.dwID)
 				{
 					case NativeWindowClass.GID_BEGIN:
 					{
-						gestureBeginPoint.X = (int)gi.ptsLocation.x;
-						gestureBeginPoint.Y = (int)gi.ptsLocation.y;
+						gestureBeginPoint.X = gi.ptsLocation.x;
+						gestureBeginPoint.Y = gi.ptsLocation.y;
 						previousWndPoint.Y = this.Top;
 						bProcessed = true;
 						break;
@@ -201,7 +198,7 @@ namespace ActiveMenu
 						switch(dir)
 						{
 							case 3:
-								accelarationValue = (float)(vel / 20);
+								accelarationValue = vel / 20;
 								break;
 							case 1:
 								accelarationValue = (long)((vel / 20) * UInt64.MaxValue);
@@ -215,7 +212,7 @@ namespace ActiveMenu
 					}
 					case 9:
 					{
-						Point screenPoint = new Point((int)gi.ptsLocation.x, (int)gi.ptsLocation.y);
+						Point screenPoint = new Point(gi.ptsLocation.x, gi.ptsLocation.y);
 						Point clientPoint = this.PointToClient(screenPoint);
 						foreach(CMenuButtonColtrol btn in btnArray)
 						{
@@ -243,7 +240,7 @@ namespace ActiveMenu
 							break;
 						}
 
-						Point screenPoint = new Point((int)gi.ptsLocation.x, (int)gi.ptsLocation.y);
+						Point screenPoint = new Point(gi.ptsLocation.x, gi.ptsLocation.y);
 						Point clientPoint = this.PointToClient(screenPoint);
 						int	nNum = 0;
 						foreach(CMenuButtonColtrol btn in btnArray)
@@ -269,10 +266,8 @@ namespace ActiveMenu
 										{
 											// exchange env varilable & realativ path
 											JobLoaderClass jobLoader = new JobLoaderClass();
-											string sExePath = "";
-											string sExeOption = "";
-											sExePath = jobLoader.ExchangeData(menuDataClass.GetBtnExePath(strMenuName, nNum.ToString()));
-											sExeOption = jobLoader.ExchangeData(menuDataClass.GetBtnExeOption(strMenuName, nNum.ToString()));
+											string sExePath = jobLoader.ExchangeData(menuDataClass.GetBtnExePath(strMenuName, nNum.ToString()));
+											string sExeOption = jobLoader.ExchangeData(menuDataClass.GetBtnExeOption(strMenuName, nNum.ToString()));
 											OnRaiseScreenPanelBtnClickEvent(new
 											ScreenPanelBtnClickEventArgs(
 											strAction,
@@ -351,7 +346,7 @@ namespace ActiveMenu
 			{
 				return 0;
 			}
-			return NativeWindowClass.CallWindowProc(oldWndProc, hwnd, (uint)msg, wParam, lParam);
+			return NativeWindowClass.CallWindowProc(oldWndProc, hwnd, msg, wParam, lParam);
 		}
 
 		public void SuspendControlLayout()
@@ -451,7 +446,7 @@ namespace ActiveMenu
 			screenPanelBtnControl.BtnStatus |= 0x01;
 			screenPanelBtnControl.Visible = false;
 
-			screenPanelBtnControl.BtnStatus &= (int)~0x02;
+			screenPanelBtnControl.BtnStatus &= ~0x02;
 
 			screenPanelBtnControl.ControlID = nNum + 1;
 
@@ -625,13 +620,13 @@ namespace ActiveMenu
 								{
 									nTmp = (int)scrollOverValue;
 								}
-								this.Top = (int)(nTmp);
+								this.Top = nTmp;
 								nNextScrollPos = 0;
 								animateMode = 6;
 							}
 							else
 							{
-								this.Top = (int)(nTmp);
+								this.Top = nTmp;
 							}
 						}
 						else
@@ -642,13 +637,13 @@ namespace ActiveMenu
 								{
 									nTmp = (int)(this.Parent.Height - scrollOverValue - this.Height);
 								}
-								this.Top = (int)(nTmp);
+								this.Top = nTmp;
 								nNextScrollPos = this.Parent.Height - this.Height;
 								animateMode = 6;
 							}
 							else
 							{
-								this.Top = (int)(nTmp);
+								this.Top = nTmp;
 							}
 						}
 					}
@@ -661,7 +656,7 @@ namespace ActiveMenu
 					}
 					if(System.Math.Abs(nNextScrollPos - this.Top) < 4)
 					{
-						this.Top = (int)(nNextScrollPos);
+						this.Top = nNextScrollPos;
 						bEnableBtnClick = true;
 						animateMode = 0;
 						break;
@@ -839,8 +834,7 @@ namespace ActiveMenu
 
 		private void SetFocusNextBtn()
 		{
-			int nNum = 0;
-			nNum = this.GetFocusedBtnNum() + 1;
+			int nNum = this.GetFocusedBtnNum() + 1;
 			for(; nNum < btnArray.Count; nNum++)
 			{
 				if((((CMenuButtonColtrol)(btnArray[nNum])).BtnStatus & 0x03) == 0x03)
@@ -862,8 +856,7 @@ namespace ActiveMenu
 
 		private void SetFocusPrevBtn()
 		{
-			int nNum = 0;
-			nNum = this.GetFocusedBtnNum() - 1;
+			int nNum = this.GetFocusedBtnNum() - 1;
 			for(; nNum >= 0; nNum--)
 			{
 				if((((CMenuButtonColtrol)(btnArray[nNum])).BtnStatus & 0x03) == 0x03)

@@ -231,9 +231,9 @@ namespace ActiveMenu
                 // Back Wall 을 Close
                 string dirPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);//현재 실행 경로를 찾습니다.
 
-                string szName = String.Format("#NETCF_AGL_PARK_" + System.IO.Path.Combine(dirPath, "ActiveBackWall.exe"));
+                string szName = "#NETCF_AGL_PARK_" + System.IO.Path.Combine(dirPath, "ActiveBackWall.exe");
                 IntPtr hWnd = NativeWindowClass.FindWindowBaseWnd(szName);
-                if (hWnd != (IntPtr)0)
+                if (hWnd != IntPtr.Zero)
                 {
                     NativeWindowClass.PostMessage(hWnd, 16u, 0, 0);
                 }
@@ -242,9 +242,9 @@ namespace ActiveMenu
 
                 //////////////////////
                 // TaskManager 을 Close
-                string szTaskManagerName = String.Format("#NETCF_AGL_PARK_" + System.IO.Path.Combine(dirPath, "ActiveTaskManager.exe"));
+                string szTaskManagerName = "#NETCF_AGL_PARK_" + System.IO.Path.Combine(dirPath, "ActiveTaskManager.exe");
                 IntPtr hTaskManagerWnd = NativeWindowClass.FindWindowBaseWnd(szTaskManagerName);
-                if (hTaskManagerWnd != (IntPtr)0)
+                if (hTaskManagerWnd != IntPtr.Zero)
                 {
                     NativeWindowClass.PostMessage(hTaskManagerWnd, 16u, 0, 0);
                 }
@@ -254,9 +254,9 @@ namespace ActiveMenu
 
                 //////////////////////
                 //Main Menu 종료.
-                string szMainMenuName = String.Format("#NETCF_AGL_PARK_" + System.IO.Path.Combine(dirPath, "ActiveMenu.exe"));
+                string szMainMenuName = "#NETCF_AGL_PARK_" + System.IO.Path.Combine(dirPath, "ActiveMenu.exe");
                 IntPtr hMainMenuWnd = NativeWindowClass.FindWindowBaseWnd(szMainMenuName);
-                if (hMainMenuWnd != (IntPtr)0)
+                if (hMainMenuWnd != IntPtr.Zero)
                 {
                     NativeWindowClass.PostMessage(hMainMenuWnd, 16u, 0, 0);
                 }

@@ -1,6 +1,5 @@
 using System;
 using JobLoader;
-using ActiveMenu;
 
 namespace ActiveMenu
 {
@@ -29,8 +28,7 @@ namespace ActiveMenu
                 }
                 string strKey = strData.Substring(nStartChar + 1, nEndChar - nStartChar - 1);
                 nStartIndex = nEndChar + 1;
-                string strExVal = "";
-                strExVal = reserve.ExchangeAlias(strKey);
+                string strExVal = reserve.ExchangeAlias(strKey);
                 if (strExVal.Length == 0)
                 {
                     strExVal = cLocal.ExchangeAlias(strKey);

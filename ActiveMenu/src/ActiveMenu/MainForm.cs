@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using RalsaRa;
 
 namespace ActiveMenu
 {
@@ -140,12 +141,12 @@ namespace ActiveMenu
             try
             {
                 Process.Start(e.ExePath, e.ExeOption);
-                NativeWindowClass.MoLogOutput(0, 73, "Execute", "ActiveMenu",
+                NativeWindowClass.MoLogOutput(HTCommonClass.MOLOG_EVENT_INFO, HTCommonClass.MOLOG_ATTR_INFO, "Execute", "ActiveMenu",
                     "Exec=" + e.ExePath + " Args=" + e.ExeOption, 0, 0);
             }
             catch
             {
-                NativeWindowClass.MoLogOutput(0, 69, "Execute", "ActiveMenu",
+                NativeWindowClass.MoLogOutput(HTCommonClass.MOLOG_EVENT_INFO, HTCommonClass.MOLOG_ATTR_ERROR, "Execute", "ActiveMenu",
                     "Cannot execute, Exec=" + e.ExePath + " Args=" + e.ExeOption, 0, 0);
             }
         }

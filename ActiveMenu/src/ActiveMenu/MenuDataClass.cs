@@ -60,10 +60,10 @@ namespace ActiveMenu
 		private string strINIFileName="";
 		public MenuDataClass(string strPath)
 		{			
-			string strPath1=Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-			string strIniPath = Path.Combine(strPath1,@"ENV\INI");
+			string strAppPath=Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+			string strIniPath = Path.Combine(strAppPath,@"ENV\INI");
 			strINIFileName=Path.Combine(strIniPath,strPath);
-			string strBmpPath = Path.Combine(Path.Combine(strPath1,"ENV"),"BMP");
+			string strBmpPath = Path.Combine(Path.Combine(strAppPath,"ENV"),"BMP");
 			if(NativeWindowClass.IsVGA()){
 				strBmpPath=Path.Combine(strBmpPath,"VGA");
 			}else{
@@ -360,7 +360,7 @@ namespace ActiveMenu
 			}
 		}
 		private void DebugText(string strLog){
-			string str = string.Format((DateTime.Now).ToShortTimeString() + " " + strLog);
+			string str = (DateTime.Now).ToShortTimeString() + " " + strLog;
 			System.IO.StreamWriter sw = new System.IO.StreamWriter("\\flashdisk\\debug.txt",true,System.Text.Encoding.Unicode);			
 			sw.WriteLine(str);
 			sw.Flush();
@@ -453,24 +453,20 @@ namespace ActiveMenu
 		public string GetBtnAction(string strMenuName,string strBtnNo)
 		{
 			try{
-				string strHeader;
 				int nIndex=0;
 				
 				switch(strBtnNo){
 					case "F1":
-						strHeader = "back";
-						return strHeader;
+						return "back";
 					case "F4":
-						strHeader = "main";
-						return strHeader;
+						return "main";
 					default:
 						nIndex = Convert.ToInt32(strBtnNo);		
 						break;
 				}
 				DataRow[] thisFind = this.SelectDataSet(strMenuName);
 				if(thisFind.Length>=nIndex){
-					strHeader = thisFind[nIndex-1]["Command"].ToString();
-					return strHeader;
+					return thisFind[nIndex-1]["Command"].ToString();
 				}else{
 					return "blank";
 				}				
