@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using CBaseWndCs;
 
 namespace JobLoader
 {
@@ -33,7 +34,7 @@ namespace JobLoader
             #region （起動引数あり）ジョブローダ実行
             if (0 != args.Count())
             {
-                JldrClass cJldr = new JldrClass(args[0].ToString());
+                JldrClass cJldr = new JldrClass(args[0]);
 
                 if (cJldr.IsEnable)
                 {
@@ -46,7 +47,7 @@ namespace JobLoader
                     //削除しないとオートランチャー設定の不具合で機能が動かなくなる場合がある為
                     try
                     {
-                        File.Delete(args[0].ToString());
+                        File.Delete(args[0]);
                     }
                     catch { }
 
@@ -60,18 +61,18 @@ namespace JobLoader
                         if (0 != strArg.Length)
                         {
                             //-- 0キーを押している場合は起動せず、デバッグログを出力する
-                            int IsJapanese = GetAsyncKeyState( 48 );
-                            if ( 0 == IsJapanese)
+                            int nZeroKeyState = GetAsyncKeyState( 48 );
+                            if ( 0 == nZeroKeyState)
                             {
                                 try
                                 {
                                     System.Diagnostics.Process.Start(strArg, strOption);
-                                    ActiveMenu.NativeWindowClass.MoLogOutput(0, 73, "Execute", "JobLoader",
+                                    ActiveMenu.NativeWindowClass.MoLogOutput((int)CBaseCommon.MOLOG_EVENT_INFO, (int)CBaseCommon.MOLOG_ATTR_INFO, "Execute", "JobLoader",
                                         "Exec=" + strArg + " Args=" + strOption, 0, 0);
                                 }
                                 catch
                                 {
-                                    ActiveMenu.NativeWindowClass.MoLogOutput(0, 69, "Execute", "JobLoader",
+                                    ActiveMenu.NativeWindowClass.MoLogOutput((int)CBaseCommon.MOLOG_EVENT_INFO, (int)CBaseCommon.MOLOG_ATTR_ERROR, "Execute", "JobLoader",
                                         "Cannot execute, Exec=" + strArg + " Args=" + strOption, 0, 0);
                                 }
                             }
@@ -110,7 +111,7 @@ namespace JobLoader
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -150,8 +151,7 @@ namespace JobLoader
                 String strAlias = strData.Substring(iFirst + 1 , iSecond - iFirst - 1);
                 iIndex = iSecond + 1;
 
-                String strAliasData = "";
-                strAliasData = cReservedClass.ExchangeAlias(strAlias);
+                String strAliasData = cReservedClass.ExchangeAlias(strAlias);
 
                 if (0 == strAliasData.Length)
                 {
