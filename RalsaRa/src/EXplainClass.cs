@@ -101,10 +101,10 @@ namespace RalsaRa
 
         public string ExchangeIDtoString(string ID)
         {
-            string str = ID.Replace("-", "");
+            string strID = ID.Replace("-", "");
             try
             {
-                switch (Convert.ToInt32(str))
+                switch (Convert.ToInt32(strID))
                 {
                     case 10:
                         return this.Lock;
@@ -121,7 +121,7 @@ namespace RalsaRa
                     case 1:
                         return this.Delete;
 
-                    case 0x1e:
+                    case 30:
                         return this.GPS;
 
                     case 2:
@@ -133,10 +133,10 @@ namespace RalsaRa
                     case 60:
                         return this.Call;
 
-                    case 0x63:
+                    case 99:
                         return this.Unlock;
 
-                    case 0x33:
+                    case 51:
                         return this.Vibrator;
                 }
             }
@@ -148,37 +148,37 @@ namespace RalsaRa
 
         public string ExchengeIDtoExplain(string ID, string strOption)
         {
-            string str = ID.Replace("-", "");
+            string strID = ID.Replace("-", "");
             try
             {
-                switch (Convert.ToInt32(str))
+                switch (Convert.ToInt32(strID))
                 {
                     case 10:
                         return this.LockExplain;
 
                     case 11:
                     {
-                        string[] strArray = strOption.Split(new char[] { ';' })[0].Split(new char[] { '=' });
-                        string[] strArray2 = strOption.Split(new char[] { ';' })[1].Split(new char[] { '=' });
-                        return string.Format(this.AppLaunchExplain, strArray[1], strArray2[1]);
+                        string[] strAppName = strOption.Split(';')[0].Split('=');
+                        string[] strAppOption = strOption.Split(';')[1].Split('=');
+                        return string.Format(this.AppLaunchExplain, strAppName[1], strAppOption[1]);
                     }
                     case 0:
                         return this.ResetExplain;
 
                     case 50:
                     {
-                        string[] strArray3 = strOption.Split(new char[] { ';' })[0].Split(new char[] { '=' });
-                        return string.Format(this.SoundExplain, strArray3[1]);
+                        string[] strSound = strOption.Split(';')[0].Split('=');
+                        return string.Format(this.SoundExplain, strSound[1]);
                     }
                     case 1:
                     {
-                        string[] strArray4 = strOption.Split(new char[] { ';' })[0].Split(new char[] { '=' });
-                        return string.Format(this.DeleteExplain, strArray4[1]);
+                        string[] strDelete = strOption.Split(';')[0].Split('=');
+                        return string.Format(this.DeleteExplain, strDelete[1]);
                     }
-                    case 0x1e:
+                    case 30:
                     {
-                        string[] strArray5 = strOption.Split(new char[] { ';' })[0].Split(new char[] { '=' });
-                        return string.Format(this.GPSExplain, strArray5[1]);
+                        string[] strGPS = strOption.Split(';')[0].Split('=');
+                        return string.Format(this.GPSExplain, strGPS[1]);
                     }
                     case 2:
                         return this.PowerDownExplain;
@@ -188,16 +188,16 @@ namespace RalsaRa
 
                     case 60:
                     {
-                        string[] strArray6 = strOption.Split(new char[] { ';' })[0].Split(new char[] { '=' });
-                        return string.Format(this.CallExplain, strArray6[1]);
+                        string[] strCall = strOption.Split(';')[0].Split('=');
+                        return string.Format(this.CallExplain, strCall[1]);
                     }
-                    case 0x63:
+                    case 99:
                         return this.UnlockExplain;
 
-                    case 0x33:
+                    case 51:
                     {
-                        string[] strArray7 = strOption.Split(new char[] { ';' })[0].Split(new char[] { '=' });
-                        return string.Format(this.VibratorExplain, strArray7[1]);
+                        string[] strVibrator = strOption.Split(';')[0].Split('=');
+                        return string.Format(this.VibratorExplain, strVibrator[1]);
                     }
                 }
             }

@@ -311,13 +311,13 @@ namespace RalsaRa
 		public void HideSipIcon ()
 		{
 			IntPtr hWnd = FindWindowCE ( "MS_SIPBUTTON", "MS_SIPBUTTON" );
-			if ( hWnd != (IntPtr)0 )
+			if ( hWnd != IntPtr.Zero )
 			{
 				SetWindowPos ( hWnd, (IntPtr)HWND_BOTTOM, 0, 0, 0, 0, 
 					HTCommonClass.SWP_HIDEWINDOW);
 			}
 			IntPtr hWnd2 = FindWindowCE ( "SipBackDropWndClass", null );
-			if ( hWnd2 != (IntPtr)0 )
+			if ( hWnd2 != IntPtr.Zero )
 			{
 				SetWindowPos ( hWnd2, (IntPtr)HWND_BOTTOM, 0, 0, 0, 0, 
 					HTCommonClass.SWP_HIDEWINDOW | HTCommonClass.SWP_NOMOVE |
@@ -344,7 +344,7 @@ namespace RalsaRa
 
 			MoLogSetBaseInfo("", "", strLoginUserName, 0);
 
-			MoLogMessage(uEvent, uAttr, "ActiveSecurity",job, sb.ToString(), (System.IntPtr)0);
+			MoLogMessage(uEvent, uAttr, "ActiveSecurity",job, sb.ToString(), IntPtr.Zero);
 		}
 
 
@@ -1155,7 +1155,7 @@ namespace RalsaRa
 				DateTime dt = new DateTime();
 				if(GetLogoffTime(ref dt))
 				{
-					DateTime dtAdd = dt.AddHours((double)nTime);
+					DateTime dtAdd = dt.AddHours(nTime);
 					DateTime dtLocal = new DateTime();
 					GetLocalTime(ref dtLocal);
 					if(dtAdd<dtLocal)
@@ -1678,11 +1678,11 @@ namespace RalsaRa
 
 		public void GetRequestCallNumberList(ref ArrayList strReqList)
 		{
-			string[] folder = Directory.GetFiles(GetRequestSMFolder() , "*.req" );
+			string[] files = Directory.GetFiles(GetRequestSMFolder() , "*.req" );
 			string strFileName;
 			string[] strParts;
 			bool bAlready;
-			foreach( string strFilePath in folder)
+			foreach( string strFilePath in files)
 			{
 				strFileName = System.IO.Path.GetFileNameWithoutExtension(strFilePath);
 				strParts = strFileName.Split('_');
@@ -1725,7 +1725,7 @@ namespace RalsaRa
 			Win32Methods.FileTimeToSystemTime(ref localTime, ref time);
 
 			DateTime dtModify;
-			dtModify = new DateTime(time.wYear, time.wMonth, time.wDay, time.wHour, time.wMinute, (int)time.wSecond);
+			dtModify = new DateTime(time.wYear, time.wMonth, time.wDay, time.wHour, time.wMinute, time.wSecond);
 
 			return dtModify;
 		}
@@ -1746,7 +1746,7 @@ namespace RalsaRa
 			Win32Methods.FileTimeToSystemTime(ref lastWriteTime, ref time);
 
 			DateTime dtModify;
-			dtModify = new DateTime(time.wYear, time.wMonth, time.wDay, time.wHour, time.wMinute, (int)time.wSecond);
+			dtModify = new DateTime(time.wYear, time.wMonth, time.wDay, time.wHour, time.wMinute, time.wSecond);
 
 			return dtModify;
 		}
@@ -1754,23 +1754,21 @@ namespace RalsaRa
 		public void GetRequestDateList(string strCallNumber, ref ArrayList strDateList)
 		{
 			string[] strFilePath = Directory.GetFiles(GetRequestSMFolder() , strCallNumber + "_*.req");
-			foreach(string folder in strFilePath)
+			foreach(string strFile in strFilePath)
 			{
-				strDateList.Add(GetFileLastLocalWriteTime(folder));
+				strDateList.Add(GetFileLastLocalWriteTime(strFile));
 			}
 			strDateList.Sort();
 		}
 	
 		public string GetRequestGUID(string strCallNumber, DateTime dtDateTime)
 		{
-			string filepath;
 			DateTime filePathTime;
 			string[] strDataPath;
 								
-			string[] FolderArray = Directory.GetFiles(GetRequestSMFolder() , strCallNumber + "_*.req");
-			foreach(string folder in FolderArray)
+			string[] FileArray = Directory.GetFiles(GetRequestSMFolder() , strCallNumber + "_*.req");
+			foreach(string filepath in FileArray)
 			{
-				filepath = folder;
 				filePathTime = GetFileLastLocalWriteTime(filepath);
 				
 				if(filePathTime.CompareTo(dtDateTime) == 0)
@@ -1796,15 +1794,15 @@ namespace RalsaRa
 
 		public void GetAnswerdCallNumberList(ref ArrayList strDateList)
 		{
-			string[] FolderArray = Directory.GetFiles(GetAnswerSMFolder());
-			foreach(string folder in FolderArray)
+			string[] FileArray = Directory.GetFiles(GetAnswerSMFolder());
+			foreach(string strFile in FileArray)
 			{
-				string[] aa = System.IO.Path.GetFileNameWithoutExtension(folder).Split('_');
-				if(aa.Length == 2)
+				string[] strParts = System.IO.Path.GetFileNameWithoutExtension(strFile).Split('_');
+				if(strParts.Length == 2)
 				{
-					if(!strDateList.Contains(aa[0]))
+					if(!strDateList.Contains(strParts[0]))
 					{
-						strDateList.Add(aa[0]);
+						strDateList.Add(strParts[0]);
 					}
 				}
 			}
@@ -2247,11 +2245,11 @@ namespace RalsaRa
 							
 							if(bMatchReq)
 							{
-								strWrite = string.Format(@"<td><img src=""check.gif""></td>");
+								strWrite = @"<td><img src=""check.gif""></td>";
 							}
 							else
 							{
-								strWrite = string.Format(@"<td>-</td>");
+								strWrite = @"<td>-</td>";
 							}
 							sw.WriteLine(strWrite);
 
@@ -2389,12 +2387,12 @@ namespace RalsaRa
 			sw.Close();	
 		}
 
-		public string  BytesToHexString(byte[] bytes) 
+		public string  BytesToBase64String(byte[] bytes) 
 		{
 			return Convert.ToBase64String(bytes);
 		}
     
-		public byte[] HexStringToBytes(string byteString) 
+		public byte[] Base64StringToBytes(string byteString) 
 		{
 			return Convert.FromBase64String(byteString);
 		}
